@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ScreenOrientation : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}
