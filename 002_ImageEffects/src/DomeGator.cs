@@ -53,6 +53,7 @@ public class DomeGator : MonoBehaviour {
 	  
 		// PLACE THIS GATOR
 		myTransform.position = new Vector3(egTransform.position.x, BaseAltitude, egTransform.position.z);
+		GetComponent<SphereCollider>().radius = SphereColliderRadius;
 		// find child DomeSlices
 		slicesScripts = new DomeSlice[transform.childCount];
 		// slicesScripts[a] matches GetChild(a). Every child is expected to carry a DomeSlice.
@@ -229,9 +230,9 @@ public class DomeGator : MonoBehaviour {
     void SlicesState()
     {
 
-        // The parent must carry an AtmosGator. Any weather other than ClearSeasonal forces active
+        // The parent must carry an AtmosGator. Any weather other than clear forces active
         // slices to show.
-        if (myTransform.parent.GetComponent<AtmosGator>().WeatherNow != AtmosGator.WeatherIds.ClearSeasonal)
+        if (myTransform.parent.GetComponent<AtmosGator>().WeatherNow != AtmosGator.WeatherStatuses.clear)
         {
             ForceSliceToShowUp(true);
    

@@ -392,6 +392,8 @@ public class EGClouds : MonoBehaviour {
 	}
 	
 	private void CheckReferences () {
+		accessEnvGat = GameObject.FindGameObjectWithTag("EnvGat").GetComponent<EnvironmentGator>();
+		accessAtmosGat = accessEnvGat.GetComponent<AtmosGator>();
 	}
 	
 	public void FirstRunSetUp(){
@@ -1048,7 +1050,7 @@ public class EGClouds : MonoBehaviour {
 					target *= 2.2f;
 			} else if (accessEnvGat._tod == EnvironmentGator.TimeOfDay.SunSet || accessEnvGat._tod == EnvironmentGator.TimeOfDay.SunRise) {
 					target *= 1.8f;
-			} else if (accessAtmosGat.WeatherNow == AtmosGator.DigitWeather.Overcast) {
+			} else if (accessAtmosGat.WeatherNow == AtmosGator.WeatherStatuses.overcast) {
 					target /= 1.5f;
 			}
 

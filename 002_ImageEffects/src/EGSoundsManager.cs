@@ -107,6 +107,13 @@ public class EGSoundsManager : MonoBehaviour{
 			get{return performTimeHookUp;}
 			set{performTimeHookUp = value;}
 		}
+		private int lastDayPercent = -1;
+		void OnEnable(){
+			EGEventsManager.OnWexChanged += WeatherIsChanged;
+		}
+		void OnDisable(){
+			EGEventsManager.OnWexChanged -= WeatherIsChanged;
+		}
 		void Awake(){
 			audioSource_A = transform.gameObject.transform.Find("EnvG_AudioSource_A").gameObject.GetComponent<AudioSource>();
 			audioSource_B = transform.gameObject.transform.Find("EnvG_AudioSource_B").gameObject.GetComponent<AudioSource>();
@@ -128,6 +135,10 @@ public class EGSoundsManager : MonoBehaviour{
 
 		}
 		void Update() {
+			if ((int)accessEnvGatorScript.DayInPercentage != lastDayPercent) {
+				lastDayPercent = (int)accessEnvGatorScript.DayInPercentage;
+				TimeOfDayIs(lastDayPercent);
+			}
 
 			// The prewarm waits more than 1 second and for a defined time of day before loading A,
 			// then more than 1.5 seconds before fading it up, so the weather and clock scripts
@@ -137,7 +148,7 @@ public class EGSoundsManager : MonoBehaviour{
 				previousZone = currentZone;
 
 				if(debugAudio) Debug.Log("isFirstRun = "+isFirstRun);
-                if (preStartTimer > 1.0f && accessEnvGatorScript._tod != EnvironmentGator.TimeOfDay.Undefined)
+                if (preStartTimer > 1.0f && accessEnvGatorScript._tod != EnvironmentGator.TimeOfDay.Idle)
                 {
                     // fixed missing audioSource_A sound at startup by moving the init code inside the fade check if-statement scope. I hope this won´t cause side-effects, but it seems to work fine.
                     if (initIsNeeded)

@@ -260,10 +260,10 @@ public class EGWindZone : MonoBehaviour {
 	}
 	
 	void SetWindZoneValue(string MemberName, object[] args) {
-		m_WindzoneType.InvokeMember (MemberName, BindingFlags.InvokeMethod | BindingFlags.Instance, null, m_WindzoneComponent, args);
+		m_WindzoneType.InvokeMember (MemberName, BindingFlags.InvokeMethod | BindingFlags.Instance | BindingFlags.Public, null, m_WindzoneComponent, args);
 	}
 	
 	object GetWindZoneValue(string MemberName) {
-		return m_WindzoneType.InvokeMember (MemberName, BindingFlags.InvokeMethod | BindingFlags.Instance, null, m_WindzoneComponent, null);
+		return m_WindzoneType.InvokeMember (MemberName, BindingFlags.InvokeMethod | BindingFlags.Instance | BindingFlags.Public, null, m_WindzoneComponent, null);
 	}
 }
