@@ -77,8 +77,8 @@ namespace Player
                     case "click": GUI.QueueClick(rest); Frames(1); break;
                     case "slide": GUI.QueueSlide(int.Parse(w[1]), F(w[2])); Frames(1); break;
                     case "press": Press(rest); break;
-                    case "send": Find(w[1]).SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
-                    case "move": Find(w[1]).transform.position = new Vector3(F(w[2]), F(w[3]), F(w[4])); break;
+                    case "send": Send(w); break;
+                    case "move": Find(string.Join(" ", w.Skip(1).Take(w.Length - 4))).transform.position = new Vector3(F(w[w.Length - 3]), F(w[w.Length - 2]), F(w[w.Length - 1])); break;
                     case "load": Host.LoadScene(int.Parse(w[1])); break;
                     case "screen": Screen(); break;
                     case "show": Show(Find(rest)); break;
@@ -87,7 +87,7 @@ namespace Player
                     default: Host.Output("unknown command: " + w[0]); break;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException || e is KeyNotFoundException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is InvalidOperationException || e is NullReferenceException || e is KeyNotFoundException)
             {
                 Host.Output("cannot run \"" + line.Trim() + "\": " + e.Message);
             }
@@ -98,6 +98,13 @@ namespace Player
             GameObject g = Host.Objects().FirstOrDefault(o => o.name == name);
             if (g == null) throw new ArgumentException("no object named " + name);
             return g;
+        }
+
+        // The object's name may hold spaces: the longest run of words that names an object is taken.
+        static void Send(string[] w)
+        {
+            int n = Enumerable.Range(1, w.Length - 2).Reverse().First(k => k == 1 || Host.Objects().Any(o => o.name == string.Join(" ", w.Skip(1).Take(k))));
+            Find(string.Join(" ", w.Skip(1).Take(n))).SendMessage(w[n + 1], w.Length > n + 2 ? string.Join(" ", w.Skip(n + 2)) : null);
         }
 
         static void Press(string name)

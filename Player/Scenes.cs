@@ -270,6 +270,7 @@ namespace Player
             env.FogGradient = Grad((0f, night), (0.5f, new Color(0.7f, 0.75f, 0.8f)), (1f, night));
             env.EquatorGradient = Grad((0f, night), (0.5f, new Color(0.6f, 0.6f, 0.55f)), (1f, night));
             env.GSGradientOne = Grad((0f, night), (0.5f, Color.white), (1f, night));
+            env.GDomeColliderRadius = 50f;
             env.GDomeGradient = Grad((0f, Color.gray), (0.5f, Color.white), (1f, Color.gray));
             env.HDRCurve = Curve(0f, 0.2f, 0.5f, 1.3f, 1f, 0.2f);
             env.AtmosThickness = Curve(0f, 0.5f, 0.5f, 1f, 1f, 0.5f);
@@ -375,6 +376,7 @@ namespace Player
             cloud._activeDirection = EGClouds.Directions.E;
             cloud.targetRef = eg;
             cloud.IsLoopingOver = true;
+            cloud.AlphaSpeed = 300f;
             GameObject perlin = Obj("Cloud_Perlin", acf.transform);
             perlin.transform.position = new Vector3(0, 300, 0);
             Rendered<MeshRenderer>(perlin, Mat("CloudPerlin", ("_TintColor", (object)new Color(1, 1, 1, 0)), ("_Brightness", 6f), ("_Speed", 0f), ("_Darkness", 0.2f),
@@ -384,6 +386,7 @@ namespace Player
             perlinCloud.CloudPurpose = EGClouds.InGameCloudsFunctions.OverCastL2;
             perlinCloud.HasTL = true;
             perlinCloud.IsSpecPower = true;
+            perlinCloud.AlphaSpeed = 300f;
             GameObject volumetric = Obj("Cloud_Volumetric", acf.transform);
             volumetric.transform.position = new Vector3(100, 150, 0);
             Rendered<ParticleRenderer>(volumetric, Mat("CloudVolumetric", ("_TintColor", (object)new Color(1, 1, 1, 0.8f))));

@@ -62,6 +62,11 @@ public class AtmosGator : MonoBehaviour {
 	void Start() {
 		accessEG = transform.GetComponent<EnvironmentGator>();
 		SetTemperatures();
+		// The clouds' gradient ramps start from the time of day, as after a time jump.
+		if (SimEGClouds) {
+			PrepareCloudsForHookUp(false);
+			PrepareCloudsForHookUp(true);
+		}
 	}
 
 	void Update() {
