@@ -234,6 +234,10 @@ namespace Player
             env.DayCycleInMinutes = 2f;
             env._startAt = 8f;
             env.HookTimeAt = 12f;
+            env.SunRise = 0.22f;
+            env.MidMorningStart = 0.3f;
+            env.SunSet = 0.75f;
+            env.EveningStart = 0.8f;
             env.SceneLoadOption = EnvironmentGator.OnSceneLoadOptions.Enabled;
             env.EGState = EnvironmentGator.EGStates.Dev;
             env.Satellites = new[] { sun.transform, moon.transform };
