@@ -14,7 +14,13 @@ namespace Tests
 
         public Harness(int scene)
         {
-            foreach (GameObject g in Host.Objects()) Object.Destroy(g);
+            // Scripts may make objects while the old ones are destroyed, so clear until none is left.
+            Host.Scenes[-1] = ("Empty", () => { });
+            for (int i = 0; i < 3 && Host.Objects().Any(); i++)
+            {
+                foreach (GameObject g in Host.Objects()) Object.Destroy(g);
+                Host.LoadScene(-1);
+            }
             Host.QuitRequested = false;
             Host.DataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "panorama-tests");
             Host.Output = Output.Add;
