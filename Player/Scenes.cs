@@ -366,7 +366,7 @@ namespace Player
             // The cloud formation.
             GameObject acf = Obj("ACF_Cumulus", eg);
             ACF formation = Add<ACF>(acf);
-            formation.CloudsColorGradient = Grad((0f, new Color(0.2f, 0.2f, 0.3f)), (0.5f, Color.white), (1f, new Color(0.2f, 0.2f, 0.3f)));
+            formation.CloudsColorGradient = Grad((0f, new Color(0.2f, 0.2f, 0.3f)), (0.3f, new Color(0.9f, 0.6f, 0.5f)), (0.5f, Color.white), (0.7f, new Color(0.9f, 0.6f, 0.5f)), (1f, new Color(0.2f, 0.2f, 0.3f)));
             formation.CloudsBaseColor = new Color(0.6f, 0.6f, 0.65f);
             Obj("OCStart", acf.transform).transform.position = new Vector3(-500, 0, 0);
             GameObject baseCloud = Obj("Cloud_Base", acf.transform);

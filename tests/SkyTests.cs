@@ -38,6 +38,8 @@ namespace Tests
             Assert.Equal(0.77f * cycle, Env.SunSet, 2);
             Assert.Equal(0.23f, Env.DirLightsGradient.colorKeys[1].time, 3);
             Assert.Equal(0.79f, Env.DirLightsGradient.colorKeys[3].time, 3);
+            Assert.Equal(0.20f, Env.SunLightCurve[1].time, 3);
+            Assert.Equal(0.28f, Harness.Get<ACF>("ACF_Cumulus").CloudsColorGradient.colorKeys[1].time, 3);
 
             h = new Harness(2);
             Env.currentSeason = AtmosGator.Seasons.Winter;

@@ -116,6 +116,27 @@ namespace Tests
         }
 
         [Fact]
+        public void DomeAndCloudPublicCallsDoWhatTheySay()
+        {
+            Harness h = new Harness(2).Run("frames 30", "send GDome RandomSlicesRotations", "send GDome ResetSlicesPositions");
+            Transform slice = Harness.Find("Slice_R2").transform;
+            Assert.NotEqual(0f, slice.eulerAngles.z);
+            Assert.Equal(Vector3.zero, slice.position);
+            h.Run("send GDome ActivateSlices false");
+            Assert.False(slice.gameObject.activeSelf);
+
+            EGClouds cloud = Harness.Get<EGClouds>("Cloud_Base");
+            h.Run("send Cloud_Base SetAltitude 300");
+            Assert.Equal(300f, cloud.transform.position.y);
+            cloud.RandomizeSpeed(20f, 30f);
+            Assert.InRange(cloud.MovementSpeed, 20f, 30f);
+            cloud.SetParticleMinMaxSize(2f, 5f);
+            Assert.Equal(5f, Harness.Get<ParticleEmitter>("Cloud_Base").maxSize);
+            cloud.SetAlphaTo(1f, false);
+            Assert.Equal(1f, Harness.Get<ParticleRenderer>("Cloud_Base").material.color.a);
+        }
+
+        [Fact]
         public void RainAndSnowFollowTheWeather()
         {
             Harness h = new Harness(2).Run("frames 5");
