@@ -138,6 +138,16 @@ namespace Tests
         }
 
         [Fact]
+        public void PlayerReportsCommandsItCannotRunAndGoesOn()
+        {
+            Harness h = new Harness(1).Run("press Nothing", "spin 3", "frames x", "press InfoPanel", "frames 1");
+            Assert.Contains("cannot run \"press Nothing\": no object named Nothing", h.Output);
+            Assert.Contains("unknown command: spin", h.Output);
+            Assert.Contains(h.Output, l => l.StartsWith("cannot run \"frames x\""));
+            Assert.Contains("InfoPanel is not an active button", h.Output);
+        }
+
+        [Fact]
         public void VortexDistortsEachRenderedFrame()
         {
             Harness h = new Harness(1);

@@ -2529,14 +2529,11 @@ public class EnvironmentGator : MonoBehaviour
 
 
         accessGDomeScript = GetComponentInChildren<DomeGator>();
-        if (accessGDomeScript != null)
-        {
-            accessGDomeScript.SurroundingCloudsActive = SrdCloudsMode == SurroundingsClouds.TheGDome;
-            accessGDomeScript.GDomeScale = GDomeScale;
-            accessGDomeScript.SphereColliderRadius = GDomeColliderRadius;
-            accessGDomeScript.GdomeQualityMode = GDomeQualityMode;
-            accessGDomeScript.SlicesColorGradient = GDomeGradient;
-        }
+        accessGDomeScript.SurroundingCloudsActive = SrdCloudsMode == SurroundingsClouds.TheGDome;
+        accessGDomeScript.GDomeScale = GDomeScale;
+        accessGDomeScript.SphereColliderRadius = GDomeColliderRadius;
+        accessGDomeScript.GdomeQualityMode = GDomeQualityMode;
+        accessGDomeScript.SlicesColorGradient = GDomeGradient;
 
         // EG PRO
         if (EGProFeatsAvail)
