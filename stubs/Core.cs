@@ -116,7 +116,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
 

@@ -192,8 +192,7 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                object result = m.Invoke(target, args.Select((a, i) => Convert(a, m.GetParameters()[i].ParameterType)).ToArray());
-                if (result is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
+                m.Invoke(target, args.Select((a, i) => Convert(a, m.GetParameters()[i].ParameterType)).ToArray());
             }
             catch (TargetInvocationException ex)
             {

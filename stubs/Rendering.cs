@@ -146,7 +146,7 @@ namespace UnityEngine
         }
     }
 
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum FogMode { Linear = 1, Exponential = 2 }
 
     public static class RenderSettings
     {
