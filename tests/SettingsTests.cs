@@ -134,6 +134,9 @@ namespace Tests
             Assert.Equal(AtmosGator.WeatherStatuses.lightSnow, Atmos.WeatherNow);
             Assert.Equal(AtmosGator.WeatherStatuses.lightSnow, Atmos.WeatherForecast);
             Assert.Equal(AtmosGator.Seasons.Winter, Atmos.CurrentSeason);
+            h.Run("key G", "frames 1");
+            Assert.Equal("WINTER", Harness.Get<UnityEngine.UI.Text>("Season").text);
+            Assert.True(Env.SunRise > 0.22f * Env.DayCycleInMinutes * 60f);
             Assert.Single(Host.Objects().Where(g => g.name == "SceneLoadManager"));
         }
     }

@@ -2440,6 +2440,7 @@ public class EnvironmentGator : MonoBehaviour
                 _startAt = man.startAt;
                 
                 SetCurrentSeason(man.season);
+                currentSeason = AccessAtmosGatorScript.CurrentSeason;
                 SetCurrenWexParameters(man.currentWex, man.forecast, "dyn");
                
                 man = null;
