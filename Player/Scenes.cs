@@ -21,6 +21,7 @@ namespace Player
             Host.Scenes[0] = ("Menu", BuildMenu);
             Host.Scenes[1] = ("Viewer", BuildViewer);
             Host.Scenes[2] = ("Environment", BuildEnvironment);
+            Host.Scenes[3] = ("Environment, cubemap sky", BuildCubemapSky);
             Texture2D icon = new Texture2D(40, 40);
             icon.name = "stlIco";
             Host.AddResource("stlIco", icon);
@@ -188,6 +189,16 @@ namespace Player
             Btn("EnvironmentButton", optionsMenu.transform, () => change.LoadScene(2));
         }
 
+        // ---------------- 3: the environment demo under the blended cubemap sky ----------------
+        static void BuildCubemapSky()
+        {
+            BuildEnvironment();
+            EnvironmentGator env = UnityEngine.Object.FindObjectOfType<EnvironmentGator>();
+            env.SkyBoxMode = EnvironmentGator.SkyBoxModes.Blend3CubeMaps;
+            env.FogColorMode = EnvironmentGator.FogColorModes.GrabFromCubeMap;
+            env.SBRotSpeed = 6f;
+        }
+
         // ---------------- 2: the environment demo ----------------
         static void BuildEnvironment()
         {
@@ -289,7 +300,7 @@ namespace Player
             env.LFogEndClear = Curve(0f, 400f, 0.5f, 900f, 1f, 400f);
             env.LFogStartOvc = Curve(0f, 20f, 0.5f, 60f, 1f, 20f);
             env.LFogEndOvc = Curve(0f, 200f, 0.5f, 400f, 1f, 200f);
-            env.ShaftsIntensityCurve = Curve(0f, 0f, 0.25f, 0.5f, 0.5f, 1.2f, 0.75f, 0.5f, 1f, 0f);
+            env.ShaftsIntensityCurve = Curve(0f, 0f, 0.2f, 0f, 0.5f, 1.2f, 0.78f, 0f, 1f, 0f);
 
             // Sky spheres: one cloud layer by day, the starfield sphere and the dome top.
             env.GSLayers = 1;
@@ -401,6 +412,7 @@ namespace Player
 
             atmos.ACF = acf;
             atmos.KGGInternal = true;
+            atmos.wexChangeProbabilty = AtmosGator.WexChangeProbabilities.Medium;
             atmos.SkyBoxCubeMaps = cubemaps;
 
             // Ambience audio: the two crossfading sources, their clips, and the mixers.

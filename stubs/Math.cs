@@ -106,6 +106,9 @@ namespace UnityEngine
                 float ex = (float)Math.Asin(Mathf.Clamp(-m12, -1f, 1f)) * Mathf.Rad2Deg;
                 float ey = (float)Math.Atan2(m02, m22) * Mathf.Rad2Deg;
                 float ez = (float)Math.Atan2(m10, m11) * Mathf.Rad2Deg;
+                // At a pitch of +-90 yaw and roll turn about one axis: roll is 0 and yaw takes the turn.
+                if (Math.Abs(m12) > 0.9999f)
+                    return new Vector3(Wrap(-90f * Math.Sign(m12)), Wrap((float)Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)) * Mathf.Rad2Deg), 0f);
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
         }

@@ -90,12 +90,8 @@ namespace Tests
         [Fact]
         public void BlendedCubemapsTurnTintAndColourTheLinearFog()
         {
-            Harness h = new Harness(2);
-            Env.SkyBoxMode = EnvironmentGator.SkyBoxModes.Blend3CubeMaps;
-            Env.FogColorMode = EnvironmentGator.FogColorModes.GrabFromCubeMap;
+            Harness h = new Harness(3);
             Env.FogType = EnvironmentGator.FogTypes.Linear;
-            Env.RotateSkyBox = true;
-            Env.SBRotSpeed = 6f;
             h.Run("frames 600");
             Material sky = RenderSettings.skybox;
             float t = Env.TimeRampModifierUniversal;

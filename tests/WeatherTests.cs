@@ -224,6 +224,8 @@ namespace Tests
             Env._startAt = 23f;
             h.Run("frames 5");
             Assert.Equal("Moon", Harness.Get<UnityStandardAssets.ImageEffects.SunShafts>("Main Camera").sunTransform.name);
+            h.Run("frames 3300");
+            Assert.Equal("Sun", Harness.Get<UnityStandardAssets.ImageEffects.SunShafts>("Main Camera").sunTransform.name);
         }
     }
 }
