@@ -35,6 +35,14 @@ namespace Tests
             Assert.StartsWith("Night", B.clip.name);
             Assert.True(B.isPlaying);
             Assert.Equal(0f, A.volume);
+
+            // A change while A is still fading up is mixed in once the prewarm ends.
+            h = new Harness(2).Run("frames 200");
+            Atmos.WexType = AtmosGator.WeatherEngineTypes.Fix;
+            Atmos.WeatherForecast = AtmosGator.WeatherStatuses.lightRain;
+            h.Run("key W", "frames 2000");
+            Assert.Equal("LightRain", B.clip.name);
+            Assert.Equal(1f, B.volume);
         }
 
         [Fact]
@@ -54,6 +62,13 @@ namespace Tests
             h.Run("frames 400");
             Assert.False(sounds.IsFirstRun);
             Assert.Equal(1f, A.volume);
+
+            // After the reset the next change fades from A into B again.
+            Atmos.WexType = AtmosGator.WeatherEngineTypes.Fix;
+            Atmos.WeatherForecast = AtmosGator.WeatherStatuses.heavyRain;
+            h.Run("key W", "frames 800");
+            Assert.Equal("HeavyRain", B.clip.name);
+            Assert.Equal(1f, B.volume);
         }
 
         [Fact]

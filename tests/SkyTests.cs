@@ -119,6 +119,11 @@ namespace Tests
             Assert.Equal(20f, Env._InGameClockHour, 1);
             Assert.Equal(EnvironmentGator.TimeOfDay.Evening, Env._tod);
             Assert.True(Harness.Find("Sun").transform.forward.y > 0.4f);
+
+            Env.HookTimeAt = 6.5f;
+            h.Run("key T");
+            Assert.Equal(6f, Mathf.Floor(Env._InGameClockHour));
+            Assert.InRange(Env._InGameClockMinutes, 30f, 31f);
         }
 
         [Fact]

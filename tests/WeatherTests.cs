@@ -74,6 +74,7 @@ namespace Tests
             Assert.True(perlinMat.GetColor("_TintColor").a > 0.05f);
             Assert.True(perlinMat.GetFloat("_BlendTextures") > 0f);
             Assert.True(baseCloud.transform.position.x > x + 40f);
+            Assert.InRange(baseCloud.transform.position.y, 119f, 120f);
 
             Color expected = Harness.Get<ACF>("ACF_Cumulus").CloudsColorGradient.Evaluate(Env._TimeOfDay / Env.DayCycleInSeconds);
             Color now = perlinMat.GetColor("_TintColor");
@@ -91,8 +92,17 @@ namespace Tests
             h.Run("frames 120");
             float before = perlin.GetFloat("_Brightness");
             EGEventsManager.Instance.TrigTLActive();
-            h.Run("frames 1");
-            Assert.True(perlin.GetFloat("_Brightness") > before);
+            h.Run("frames 20");
+            Assert.True(perlin.GetFloat("_Brightness") > before * 1.5f);
+
+            // Lightning still reaches a cloud that was switched off and on again.
+            h.Run("frames 20");
+            EGClouds perlinCloud = Harness.Get<EGClouds>("Cloud_Perlin");
+            perlinCloud.enabled = false;
+            perlinCloud.enabled = true;
+            EGEventsManager.Instance.TrigTLActive();
+            h.Run("frames 20");
+            Assert.True(perlin.GetFloat("_Brightness") > before * 1.5f);
         }
 
         [Fact]
@@ -194,6 +204,13 @@ namespace Tests
             string expected = distance < 550f ? "ThunderNear" : distance < 750f ? "ThunderMid" : "ThunderFar";
             Assert.Equal(expected, audio.clip.name);
             Assert.Contains("event OnTLActive", h.Output);
+
+            thunder.TheLightning = null;
+            thunder.GenerateThunder = true;
+            thunder.ThunderRandomCounter = 0f;
+            h.Run("frames 90");
+            Assert.False(thunder.GenerateThunder);
+            Assert.DoesNotContain(h.Output, l => l.StartsWith("Exception"));
         }
 
         [Fact]

@@ -301,7 +301,7 @@ public class DemoManager : MonoBehaviour
         GUILayout.BeginVertical("Box");
         if (GUILayout.Button("Load Level"))
         {
-            Application.LoadLevelAsync(1);
+            Application.LoadLevelAsync(LevelToLoad);
 
         }
 

@@ -93,8 +93,8 @@ public class DomeGator : MonoBehaviour {
         if (srnCldsActive == true)
         {
 
-            // Activation runs once per off-to-on switch. Each switch subtracts the R1/R2/R3
-            // offsets again from the current position.
+            // Activation runs once per off-to-on switch and subtracts the R1/R2/R3 offsets from
+            // the current position; switching off adds them back.
             if (!slicesScriptsAreActive)
             {
 				int _childs = 0;
@@ -158,6 +158,8 @@ public class DomeGator : MonoBehaviour {
                     {
 
                         slicesScripts[a].gameObject.SetActive(false);
+                        string sliceName = slicesScripts[a].name;
+                        slicesScripts[a].transform.position += new Vector3(0, sliceName.Contains("R1") ? R1YOffset : sliceName.Contains("R2") ? R2YOffset : sliceName.Contains("R3") ? R3YOffset : 0f, 0);
                     }
                 }
 
@@ -209,10 +211,10 @@ public class DomeGator : MonoBehaviour {
 
 	void Scale(){
 		
-		if (myTransform.localScale.x != GDomeScale) {
+		if (!Mathf.Approximately(myTransform.localScale.x, GDomeScale)) {
 			
 			// Each frame closes 4 * deltaTime of the gap; at 60 fps that is about 6.7%. The y
-			// scale stays fixed at 1.1. The first run ends only once x equals GDomeScale.
+			// scale stays fixed at 1.1. The first run ends once x is about GDomeScale.
 			gDomeScaleTo = Mathf.Lerp(myTransform.localScale.x, GDomeScale, 4 * Time.deltaTime);
 			myTransform.localScale = new Vector3(gDomeScaleTo, 1.1f, gDomeScaleTo);
 			

@@ -28,9 +28,8 @@ public class EGAudioZone : MonoBehaviour {
     private void Start(){
         //we checking if this GO is a child to the EGGator, we most be.
         if (transform.IsChildOf(GameObject.FindGameObjectWithTag("EnvGat").transform) == true) {
-            // This reads the direct parent, so the zone must sit right under the tagged object at
-            // Start, even though IsChildOf also accepts deeper nesting.
-            accessEG = transform.parent.transform.transform.GetComponent<EnvironmentGator>();
+            // This reads the tagged object itself, so the zone may also sit deeper below it.
+            accessEG = GameObject.FindGameObjectWithTag("EnvGat").GetComponent<EnvironmentGator>();
         } else {
             Debug.LogWarning("EGAudioZone " + ZoneID.ToString() + " can not reference to the EnvironmentGator.cs");
         }

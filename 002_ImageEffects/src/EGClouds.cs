@@ -194,15 +194,18 @@ public class EGClouds : MonoBehaviour {
 		// The integer overload gives a whole number of 12..23. Because the timers below advance at
 		// half speed, each phase lasts twice this many seconds.
 		rotationTime = Random.Range (12, 24);
+		
+	}
 
+    void OnEnable()
+    {
         if (HasTL)
         {
             // This subscription is removed in OnDisable, and both use the same HasTL check so the
             // pair stays matched.
             EGEventsManager.OnTLActive += new EGEventsManager.TLActive(ActivateTL);
         }
-		
-	}
+    }
 	// Use this for initialization
 	private void Start () {
 
@@ -356,6 +359,7 @@ public class EGClouds : MonoBehaviour {
 		}
 #endregion
 		reSpawnPoint = new Vector3(OCStartCloudPosRef.x,transform.position.y,transform.position.z);
+		lowestAltitude = transform.position.y;
 		HowFarFromTargetBeforeReset = HowFarFromTargetInPercentage(maxViewDistance,MaxDistFromTgtToResetPercentage);
 	}
 
@@ -1069,8 +1073,9 @@ public class EGClouds : MonoBehaviour {
     private void ThunderLighting()
     {
         tlTimer += Time.deltaTime;
-        // The flash pushes brightness from lastBrightness toward lastBrightness times TLStrength.
-        float target = Mathf.Lerp(lastBrightness, lastBrightness*TLStrength, 1.0f*Time.deltaTime);
+        // The flash pushes brightness from lastBrightness up to lastBrightness times TLStrength
+        // over TLDuration.
+        float target = Mathf.Lerp(lastBrightness, lastBrightness*TLStrength, tlTimer / TLDuration);
         GetComponent<Renderer>().material.SetFloat("_Brightness", target);
 
         // Once TLDuration has elapsed, the stored brightness is restored and normal brightness

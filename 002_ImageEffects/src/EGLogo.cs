@@ -23,8 +23,8 @@ public class EGLogo : MonoBehaviour {
 
 		if (UfoLogo) {
 
-			// Reverse once x leaves the ±12 world-unit band.
-			if (myT.position.x > 12 || myT.position.x < -12)
+			// Reverse once x leaves the ±12 world-unit band, unless already heading back in.
+			if ((myT.position.x > 12 && direction.x > 0) || (myT.position.x < -12 && direction.x < 0))
 				direction *= -1;
 
 			// World space keeps the drift straight while the logo spins.

@@ -192,6 +192,10 @@ public class EGSoundsManager : MonoBehaviour{
                             // WeatherIsChanged and TimeOfDayIs set isTimeToMix.
                             isFirstRun = false;                             //this will trigger  Standard Loop
                             if (debugAudio) Debug.Log("isFirstRun = " + isFirstRun);
+                            if (weatherIsChangedAtStart) {
+                                weatherIsChangedAtStart = false;
+                                WeatherIsChanged();
+                            }
 
                         }
                     }
@@ -512,11 +516,13 @@ public class EGSoundsManager : MonoBehaviour{
                     ChooseFadeInClip(audioSource_A);
                 }
             
-			// During the prewarm the clip is only prepared, and the mix waits until the standard
-			// loop is running.
+			// During the prewarm the clip is only prepared, and once A is loaded the change is
+			// kept so that the mix starts when the standard loop is running.
 			if (!isFirstRun) {
 				isTimeToMix = true;
 				isChangingWexForSounds = true;
+			} else if (!initIsNeeded) {
+				weatherIsChangedAtStart = true;
 			}
             
 		}
@@ -605,6 +611,7 @@ public class EGSoundsManager : MonoBehaviour{
 	            preStartTimer = 0f;
 	            isFirstRun = true;
 	            initIsNeeded = true;
+	            AtoB = true;
 	        }
 	    }
 

@@ -74,7 +74,8 @@ public class EGTLSystem : MonoBehaviour {
 		  myTransform.position = nextPosition;
 		  if(TheLightning != null && !TheLightning.gameObject.activeInHierarchy)
 			TheLightning.gameObject.SetActive(true);
-		  TheLightning.transform.LookAt(myTransform.parent.transform, Vector3.up);
+		  if(TheLightning != null)
+		TheLightning.transform.LookAt(myTransform.parent.transform, Vector3.up);
 		  // A new random intensity every frame makes the flash flicker.
 		  float ThunderIntensity = UnityEngine.Random.Range(0.1f,LightningMaxIntensity);
 		  ThunderStart(ThunderIntensity);

@@ -538,7 +538,7 @@ public class EnvironmentGator : MonoBehaviour
 
     
 
-        if (SkyBoxMode != SkyBoxModes.StaticCubeMap || SkyBoxMode != SkyBoxModes.Static6x6)
+        if (SkyBoxMode != SkyBoxModes.StaticCubeMap && SkyBoxMode != SkyBoxModes.Static6x6)
 
             RenderSettings.skybox.SetFloat("_Blend", 0f);
         
@@ -769,6 +769,7 @@ public class EnvironmentGator : MonoBehaviour
         GetDayInPercentage();
 
         _inGameClockHour = startPlayAt;
+        _inGameClockMinutes = (startPlayAt - Mathf.Floor(startPlayAt)) * MINUTE;
        
        
         // Each setup call below adds its offset to the current ramp value. A fresh start begins at
@@ -1060,8 +1061,8 @@ public class EnvironmentGator : MonoBehaviour
 
 
     /// <summary>
-    /// Runs every frame and rebuilds the boundaries from the season, so a season change on
-    /// AtmosGator takes effect at once.
+    /// Runs every frame and rebuilds the boundaries from currentSeason, which SetUpComponents
+    /// also takes from the stored season, so a season change takes effect at once.
     /// </summary>
     void SeasonalCorrections(bool init)
     {
@@ -1451,7 +1452,7 @@ public class EnvironmentGator : MonoBehaviour
     void BlendSkyBoxSetUp()
     {
 
-        if (SkyBoxMode != SkyBoxModes.StaticCubeMap || SkyBoxMode != SkyBoxModes.Static6x6 || SkyBoxMode != SkyBoxModes.Procedural)
+        if (SkyBoxMode != SkyBoxModes.StaticCubeMap && SkyBoxMode != SkyBoxModes.Static6x6 && SkyBoxMode != SkyBoxModes.Procedural)
         {
             RenderSettings.skybox.SetFloat("_Blend", SkyboxBlendAB.Evaluate(TimeRampModifierUniversal));
 
