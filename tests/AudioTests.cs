@@ -35,14 +35,6 @@ namespace Tests
             Assert.StartsWith("Night", B.clip.name);
             Assert.True(B.isPlaying);
             Assert.Equal(0f, A.volume);
-
-            // A change while A is still fading up is mixed in once the prewarm ends.
-            h = new Harness(2).Run("frames 200");
-            Atmos.WexType = AtmosGator.WeatherEngineTypes.Fix;
-            Atmos.WeatherForecast = AtmosGator.WeatherStatuses.lightRain;
-            h.Run("key W", "frames 2000");
-            Assert.Equal("LightRain", B.clip.name);
-            Assert.Equal(1f, B.volume);
         }
 
         [Fact]

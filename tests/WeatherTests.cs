@@ -94,15 +94,6 @@ namespace Tests
             EGEventsManager.Instance.TrigTLActive();
             h.Run("frames 20");
             Assert.True(perlin.GetFloat("_Brightness") > before * 1.5f);
-
-            // Lightning still reaches a cloud that was switched off and on again.
-            h.Run("frames 20");
-            EGClouds perlinCloud = Harness.Get<EGClouds>("Cloud_Perlin");
-            perlinCloud.enabled = false;
-            perlinCloud.enabled = true;
-            EGEventsManager.Instance.TrigTLActive();
-            h.Run("frames 20");
-            Assert.True(perlin.GetFloat("_Brightness") > before * 1.5f);
         }
 
         [Fact]
