@@ -20,9 +20,8 @@ namespace Tests
             Assert.Equal(1f, A.volume);
             Assert.Equal(0f, B.volume);
 
-            Atmos.WexType = AtmosGator.WeatherEngineTypes.Fix;
-            Atmos.WeatherForecast = AtmosGator.WeatherStatuses.lightRain;
-            h.Run("key W", "frames 800");
+            WeatherTests.ChangeTo(h, AtmosGator.WeatherStatuses.lightRain);
+            h.Run("frames 800");
             Assert.Equal("LightRain", B.clip.name);
             Assert.Equal(1f, B.volume);
             Assert.False(A.isPlaying);
@@ -56,9 +55,8 @@ namespace Tests
             Assert.Equal(1f, A.volume);
 
             // After the reset the next change fades from A into B again.
-            Atmos.WexType = AtmosGator.WeatherEngineTypes.Fix;
-            Atmos.WeatherForecast = AtmosGator.WeatherStatuses.heavyRain;
-            h.Run("key W", "frames 800");
+            WeatherTests.ChangeTo(h, AtmosGator.WeatherStatuses.heavyRain);
+            h.Run("frames 800");
             Assert.Equal("HeavyRain", B.clip.name);
             Assert.Equal(1f, B.volume);
         }

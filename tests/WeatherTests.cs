@@ -10,7 +10,7 @@ namespace Tests
         static EnvironmentGator Env { get { return Harness.Get<EnvironmentGator>("EnvGat"); } }
 
         // Sets the forecast and changes the weather to it with the W key.
-        static void ChangeTo(Harness h, AtmosGator.WeatherStatuses weather)
+        internal static void ChangeTo(Harness h, AtmosGator.WeatherStatuses weather)
         {
             Atmos.WexType = AtmosGator.WeatherEngineTypes.Fix;
             Atmos.WeatherForecast = weather;
