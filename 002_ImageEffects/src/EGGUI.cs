@@ -102,9 +102,8 @@ public class EGGUI : MonoBehaviour {
 		Season.text = accessEnvG.currentSeason.ToString().ToUpper(); 
 		WexNow.text = accessAtmosG.WeatherNow.ToString().ToUpper();
 		Temperature.text = ((int)accessAtmosG.Temperature).ToString()+"°";
-	    // The enum's zero value shows as rising, and dim and stable have their own text. Any other
-	    // value leaves the previous text in place.
-	    if((int)accessAtmosG.TempForeCast == 0)
+	    // aug shows as rising, and dim and stable have their own text.
+	    if(accessAtmosG.TempForeCast == AtmosGator.TemperaturesForecast.aug)
 			TempForecast.text = "> aug";
 		else if(accessAtmosG.TempForeCast == AtmosGator.TemperaturesForecast.dim)
 			TempForecast.text = "< dim"; 
@@ -131,8 +130,8 @@ public class EGGUI : MonoBehaviour {
 		} else 
 		  SwitchGodModeButtonText.text = "GodMode OFF";
 		  
-		// The test load button appears only for option value 0.
-		if((int)accessEnvG.SceneLoadOption == 0){
+		// The test load button appears only while scene loading is enabled.
+		if(accessEnvG.SceneLoadOption == EnvironmentGator.OnSceneLoadOptions.Enabled){
 		  LoadLevelTestBtn.gameObject.SetActive(true);
 		} else LoadLevelTestBtn.gameObject.SetActive(false);
 

@@ -133,7 +133,7 @@ public class EnvG_GUI : MonoBehaviour{
 			if (!DebugMode) {
 					// Without debug mode the window is 145 pixels shorter, which hides the INFOS
 					// block.
-					windowRect.height = windowSize.y - (float)145;
+					windowRect.height = windowSize.y - 145f;
 			} else {
 					windowRect.height = windowSize.y;
 			}

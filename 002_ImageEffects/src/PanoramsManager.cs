@@ -18,10 +18,10 @@ public class PanoramsManager : MonoBehaviour
     /// <summary>
     /// Each call starts its own 0.2 s delay, so rapid enable/disable calls apply in call order.
     /// </summary>
-    IEnumerator SetParentActiveNumerator(GameObject Parent,bool setAcvite)
+    IEnumerator SetParentActiveNumerator(GameObject Parent,bool setActive)
     {
         yield return new WaitForSeconds(0.2f);
-        Parent.SetActive(setAcvite);
+        Parent.SetActive(setActive);
     }
     public void ChangePanoram(int i)
     {
